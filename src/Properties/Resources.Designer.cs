@@ -7,7 +7,7 @@ namespace Dragon.Properties {
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
-        internal Resources() {
+        public Resources() {
         }
 
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
