@@ -407,6 +407,13 @@ namespace Dragon
                                                   ref ulong nBlock,
                                                   ref ulong nSendLimit,
                                                   ref ulong nRecvLimit);
+        /// <summary>
+        /// Write a rule's priority and block, the values API_DrawListMem reads back.
+        /// </summary>
+        [DllImport("RtBWCtrlMid.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void API_SetRulePriority(ulong psrRule, ulong nPriority);
+        [DllImport("RtBWCtrlMid.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern void API_SetRuleBlock(ulong psrRule, ulong nBlock);
 
         [DllImport("RtBWCtrlMid.dll", CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
