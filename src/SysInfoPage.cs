@@ -92,6 +92,8 @@ namespace Dragon
             GetSysInfo();
             UIGetAdapterInfo();
             GetBandwidth();
+
+            timerSpeedTest.Elapsed += timerSpeedTetst_Elapsed;
         }
 
         //
@@ -412,6 +414,14 @@ namespace Dragon
         }
 
         private Timer timerSpeedTest = new Timer();
+
+        /// <summary>
+        /// Starts the timer that shows the bandwidth again, after BwCtrlPage has set it.
+        /// </summary>
+        public void StartSpeedTest()
+        {
+            timerSpeedTest.Start();
+        }
 
         private void bnSpeedTest_Click(object sender, RoutedEventArgs e)
         {
