@@ -25,6 +25,11 @@ namespace Dragon
             /// Implicitly 2, following INITIAL.
             /// </summary>
             ENABLE,
+            /// <summary>
+            /// GetTetheringStatus values: TetheringOperationalState On and InTransition.
+            /// </summary>
+            started = 1,
+            starting = 3,
             FAILED = 224,
             UNDEFINE = 255,
         };
