@@ -367,6 +367,7 @@ namespace Dragon {
             bnCommercialMode.IsSelected = false;
             bnRrowStormMode.IsSelected = false;
             bnBtMode.IsSelected = false;
+            bnUsrDefineMode.IsSelected = false;
 
             switch (_modeType)
             {
