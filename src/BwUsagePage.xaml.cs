@@ -33,7 +33,16 @@ namespace Dragon
             timerTrafficUsage.Tick += TimerTrafficUsageTick;
             timerTrafficUsage.Start();
 
-            // The page is dropped once it is unloaded, so its timers stop for good.
+            // InfoPage keeps the page, so its timers stop while it is unloaded and start again,
+            // at the rates they start with, each time it is loaded.
+            Loaded += delegate(object sender, RoutedEventArgs e)
+            {
+                timerTrafficUsage.Start();
+                receivedData.UpdateInterval = TimeSpan.FromMilliseconds(500);
+                sentData.UpdateInterval = TimeSpan.FromMilliseconds(500);
+                receivedData.Run();
+                sentData.Run();
+            };
             Unloaded += delegate(object sender, RoutedEventArgs e)
             {
                 timerTrafficUsage.Stop();
