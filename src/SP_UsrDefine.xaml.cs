@@ -42,6 +42,7 @@ namespace Dragon
             {
                 listAllProcess.AddInstProgram2UsrDefList(dialog.SafeFileName, dialog.FileName);
                 listNetworkProcess.isUsrDefProcessExistNetworkList(dialog.SafeFileName, true);
+                listNetworkProcess.UserSelectModeChanged();
                 UIUpdateUsrDefList();
             }
         }
@@ -55,6 +56,7 @@ namespace Dragon
             UsrDefList usrDef = listAllProcess.GetUsrDefList()[lbUsrDefine.SelectedIndex];
             listAllProcess.DelInstProgramInUsrDefList(usrDef.ProcessName, usrDef.Location);
             listNetworkProcess.isUsrDefProcessExistNetworkList(usrDef.ProcessName, false);
+            listNetworkProcess.UserSelectModeChanged();
             UIUpdateUsrDefList();
         }
     }
