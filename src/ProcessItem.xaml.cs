@@ -179,8 +179,12 @@ namespace Dragon
             }
         }
 
+        /// <summary>
+        /// Shows the driver's block and keeps it as the row's own.
+        /// </summary>
         public void RefreshUIBWLock(ulong _nBlock)
         {
+            isBWLock = (_nBlock != 0);
             cbBlock.IsChecked = (_nBlock != 0);
         }
 
