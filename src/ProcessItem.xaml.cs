@@ -83,7 +83,8 @@ namespace Dragon
         }
 
         /// <summary>
-        /// true makes the row user-defined; false gives back the type it has without that entry.
+        /// true makes the row user-defined; false gives a user-defined row back the type it has
+        /// without that entry, and leaves any other row as it is.
         /// </summary>
         public void SetUsrDefModeType(bool _isUsrDef)
         {
@@ -91,7 +92,7 @@ namespace Dragon
             {
                 modeType = ModeType.USERDEF_TYPE;
             }
-            else
+            else if (modeType == ModeType.USERDEF_TYPE)
             {
                 modeType = usrModeType;
             }
