@@ -291,7 +291,7 @@ namespace Dragon
                 nCount += 1;
             }
 
-            // If three or more divisions are needed, no case matches and txtDN keeps its previous
+            // If four or more divisions are needed, no case matches and txtDN keeps its previous
             // text.
             switch (nCount)
             {
@@ -303,6 +303,9 @@ namespace Dragon
                     break;
                 case 2:
                     txtDN.Text = nBandwidth.ToString("#0.00") + " Mbps";
+                    break;
+                case 3:
+                    txtDN.Text = nBandwidth.ToString("#0.00") + " Gbps";
                     break;
             }
 
@@ -316,7 +319,7 @@ namespace Dragon
                 nCount += 1;
             }
 
-            // If three or more divisions are needed, no case matches and txtUP keeps its previous
+            // If four or more divisions are needed, no case matches and txtUP keeps its previous
             // text.
             switch (nCount)
             {
@@ -328,6 +331,9 @@ namespace Dragon
                     break;
                 case 2:
                     txtUP.Text = nBandwidth.ToString("#0.00") + " Mbps";
+                    break;
+                case 3:
+                    txtUP.Text = nBandwidth.ToString("#0.00") + " Gbps";
                     break;
             }
         }
