@@ -26,6 +26,9 @@ namespace Dragon
             string strInstance = new PerformanceCounterCategory("Network Interface").GetInstanceNames()[0];
             receivedData = new PerformanceData(new PerformanceCounter("Network Interface", "Bytes Received/sec", strInstance));
             sentData = new PerformanceData(new PerformanceCounter("Network Interface", "Bytes Sent/sec", strInstance));
+            // Run applies UpdateInterval, so it is set to the 500 ms the sampling starts at.
+            receivedData.UpdateInterval = TimeSpan.FromMilliseconds(500);
+            sentData.UpdateInterval = TimeSpan.FromMilliseconds(500);
             ShowChartLine(plDownload, receivedData);
             ShowChartLine(plUpload, sentData);
 
@@ -38,8 +41,6 @@ namespace Dragon
             Loaded += delegate(object sender, RoutedEventArgs e)
             {
                 timerTrafficUsage.Start();
-                receivedData.UpdateInterval = TimeSpan.FromMilliseconds(500);
-                sentData.UpdateInterval = TimeSpan.FromMilliseconds(500);
                 receivedData.Run();
                 sentData.Run();
             };
