@@ -34,7 +34,6 @@ namespace Dragon
 
             timerTrafficUsage.Interval = TimeSpan.FromSeconds(1);
             timerTrafficUsage.Tick += TimerTrafficUsageTick;
-            timerTrafficUsage.Start();
 
             // InfoPage keeps the page, so its timers stop while it is unloaded and start again,
             // at the rates they start with, each time it is loaded.
