@@ -174,9 +174,8 @@ namespace Dragon
             }
             set
             {
-                isBWLock = value;
-                ListNetworkProcess.API_SetRuleBlock(psrRule, Convert.ToUInt64(isBWLock));
-                RefreshUIBWLock(Convert.ToUInt64(isBWLock));
+                ListNetworkProcess.API_SetRuleBlock(psrRule, Convert.ToUInt64(value));
+                RefreshUIBWLock(Convert.ToUInt64(value));
             }
         }
 
