@@ -179,7 +179,8 @@ namespace Dragon
                 }
 
                 // With fewer than two linked adapters the whole control is disabled, apply button
-                // included. Zero adapters never reach this check, since the setter does not run.
+                // included. Zero adapters never reach this check, since the setter does not run;
+                // InitCFPriSetting disables the control for them.
                 if (_nLinkCount < 2)
                 {
                     //disable
@@ -308,11 +309,15 @@ namespace Dragon
             Int32 nCount = 0;
             API_GetNetAdapterCount(ref nCount);
             // Counts above MAXADAPTER are clamped to FOUR. Zero skips the AdapterCount setter
-            // entirely.
+            // entirely and disables the control here.
             switch (nCount)
             {
                 case 0:
                     {
+                        // With no adapter at all the control is disabled, as with fewer than two
+                        // linked adapters.
+                        this.IsEnabled = false;
+                        MessageBox.Show("There is no two or more than two network was linked, so disable this feature");
                         break;
                     }
                 case 1:
@@ -439,43 +444,43 @@ namespace Dragon
         
         /// <summary>
         /// Writes each row's adapter using the same row-to-index map as GetPriorityAdapterBinding.
-        /// A row whose slot has no mapped adapter is not sent.
+        /// A row with no slot selected, or whose slot has no mapped adapter, is not sent.
         /// </summary>
         private void SetCRPriorityBindAdapter()
         {
             int nRButtonValue = UNDEFINED;
             
-            nRButtonValue = RButtonAdapterBinding[(int)RBPriority6.rtRBSelection];
+            nRButtonValue = (RBPriority6.rtRBSelection == RtUICtrlLib.RtRadioButton.RBSelection.UNDEFINE) ? UNDEFINED : RButtonAdapterBinding[(int)RBPriority6.rtRBSelection];
             if (nRButtonValue!=UNDEFINED)
             {
                 API_SetCRPriorityBindAdapter(1, nRButtonValue);
             }
             
-            nRButtonValue = RButtonAdapterBinding[(int)RBPriority5.rtRBSelection];
+            nRButtonValue = (RBPriority5.rtRBSelection == RtUICtrlLib.RtRadioButton.RBSelection.UNDEFINE) ? UNDEFINED : RButtonAdapterBinding[(int)RBPriority5.rtRBSelection];
             if (nRButtonValue != UNDEFINED)
             {
                 API_SetCRPriorityBindAdapter(2, nRButtonValue);
             }
 
-            nRButtonValue = RButtonAdapterBinding[(int)RBPriority4.rtRBSelection];
+            nRButtonValue = (RBPriority4.rtRBSelection == RtUICtrlLib.RtRadioButton.RBSelection.UNDEFINE) ? UNDEFINED : RButtonAdapterBinding[(int)RBPriority4.rtRBSelection];
             if (nRButtonValue != UNDEFINED)
             {
                 API_SetCRPriorityBindAdapter(3, nRButtonValue);
             }
             
-            nRButtonValue = RButtonAdapterBinding[(int)RBPriority3.rtRBSelection];
+            nRButtonValue = (RBPriority3.rtRBSelection == RtUICtrlLib.RtRadioButton.RBSelection.UNDEFINE) ? UNDEFINED : RButtonAdapterBinding[(int)RBPriority3.rtRBSelection];
             if (nRButtonValue != UNDEFINED)
             {
                 API_SetCRPriorityBindAdapter(4, nRButtonValue);
             }
             
-            nRButtonValue = RButtonAdapterBinding[(int)RBPriority2.rtRBSelection];
+            nRButtonValue = (RBPriority2.rtRBSelection == RtUICtrlLib.RtRadioButton.RBSelection.UNDEFINE) ? UNDEFINED : RButtonAdapterBinding[(int)RBPriority2.rtRBSelection];
             if (nRButtonValue != UNDEFINED)
             {
                 API_SetCRPriorityBindAdapter(5, nRButtonValue);
             }
             
-            nRButtonValue = RButtonAdapterBinding[(int)RBPriority1.rtRBSelection];
+            nRButtonValue = (RBPriority1.rtRBSelection == RtUICtrlLib.RtRadioButton.RBSelection.UNDEFINE) ? UNDEFINED : RButtonAdapterBinding[(int)RBPriority1.rtRBSelection];
             if (nRButtonValue != UNDEFINED)
             {
                 API_SetCRPriorityBindAdapter(0, nRButtonValue);
