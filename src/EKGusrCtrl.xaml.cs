@@ -87,6 +87,14 @@ namespace Dragon
         /// Dispatcher.Invoke.
         /// </summary>
         private System.Timers.Timer timerRefreshEKG = new System.Timers.Timer(1000);     // per 1s call
+        /// <summary>
+        /// Held by the running tick; a tick that cannot take it is skipped.
+        /// </summary>
+        private object tickLock = new object();
+        /// <summary>
+        /// Held while a tick adds to the log lists and while StopEGKRefresh writes them.
+        /// </summary>
+        private object logLock = new object();
 
         private string _errMsgFolder = @"C:\Program Files (x86)\Daltazo\Dragon\ErrMsg";
         private int _PingSourceAdapterIdx = 0;
@@ -171,8 +179,12 @@ namespace Dragon
             timerRefreshEKG.Stop();
             IC_Heart.BeginAnimation(Button.OpacityProperty, null);
 
-            // Logs are written only here, so messages gather in memory for the whole run.
-            Write2ErrLogFile();
+            // Logs are written only here, so messages gather in memory for the whole run. A tick
+            // still running after the timer stopped waits for the write before it adds a line.
+            lock (logLock)
+            {
+                Write2ErrLogFile();
+            }
         }
 
         private void InitComponent()
@@ -182,6 +194,13 @@ namespace Dragon
 
         private void timerBwUsage_Elapsed(Object source, EventArgs e)
         {
+            // A tick that comes while the previous one still runs is skipped, so the counters and
+            // logs are changed by one tick at a time.
+            if (!Monitor.TryEnter(tickLock))
+            {
+                return;
+            }
+
             // Counted before the send, so a request that throws still counts toward the loss rate.
             nPingCount++;
 
@@ -212,9 +231,9 @@ namespace Dragon
                 if (reply != -1)
                 {
                     UInt32 RoundtripTime = Convert.ToUInt32(reply);
-                    // The count check seeds best and worst from the first request even though both
-                    // start at 0.
-                    if (nBestPingValue > RoundtripTime || nPingCount == 1)
+                    // The check for the first reply seeds best and worst from it even though both
+                    // start at 0, also when earlier requests were lost.
+                    if (nBestPingValue > RoundtripTime || nPingCount - nTotalPingLost == 1)
                     {
                         nBestPingValue = RoundtripTime;
 
@@ -224,7 +243,7 @@ namespace Dragon
                         }));
                     }
 
-                    if (nWorstPingValue < RoundtripTime || nPingCount == 1)
+                    if (nWorstPingValue < RoundtripTime || nPingCount - nTotalPingLost == 1)
                     {
                         nWorstPingValue = RoundtripTime;
 
@@ -236,10 +255,13 @@ namespace Dragon
 
                     // A reply at or above the chart maximum goes to the warning log, the same as a
                     // lost packet.
-                    if (Convert.ToDouble(reply) >= maxValue)
-                        ErrLogMsg_Disconnect.Add(currentTime + "round trip time is " + RoundtripTime.ToString());
-                    else
-                        ErrLogMsg_Connect.Add(currentTime + "round trip time is " + RoundtripTime.ToString());
+                    lock (logLock)
+                    {
+                        if (Convert.ToDouble(reply) >= maxValue)
+                            ErrLogMsg_Disconnect.Add(currentTime + "round trip time is " + RoundtripTime.ToString());
+                        else
+                            ErrLogMsg_Connect.Add(currentTime + "round trip time is " + RoundtripTime.ToString());
+                    }
 
                     nPingTotalValue += Convert.ToInt32(reply);
                     // The average is refreshed only on every tenth request, and only when that
@@ -283,7 +305,10 @@ namespace Dragon
                     float lostRatio = (float)nTotalPingLost / (float)nPingCount;
                     uint nPingLostRatio = Convert.ToUInt32(lostRatio * 100);
 
-                    ErrLogMsg_Disconnect.Add(currentTime + " Request Time Out. ");
+                    lock (logLock)
+                    {
+                        ErrLogMsg_Disconnect.Add(currentTime + " Request Time Out. ");
+                    }
 
                     this.Dispatcher.Invoke(new Action(delegate()
                     {
@@ -313,7 +338,10 @@ namespace Dragon
                 float lostRatio = (float)nTotalPingLost / (float)nPingCount;
                 uint nPingLostRatio = Convert.ToUInt32(lostRatio * 100);
 
-                ErrLogMsg_Disconnect.Add(currentTime + " Request Time Out. ");
+                lock (logLock)
+                {
+                    ErrLogMsg_Disconnect.Add(currentTime + " Request Time Out. ");
+                }
 
                 this.Dispatcher.Invoke(new Action(delegate()
                 {
@@ -337,7 +365,10 @@ namespace Dragon
                 float lostRatio = (float)nTotalPingLost / (float)nPingCount;
                 uint nPingLostRatio = Convert.ToUInt32(lostRatio * 100);
 
-                ErrLogMsg_Disconnect.Add(currentTime + " Request Time Out. ");
+                lock (logLock)
+                {
+                    ErrLogMsg_Disconnect.Add(currentTime + " Request Time Out. ");
+                }
 
                 this.Dispatcher.Invoke(new Action(delegate()
                 {
@@ -351,7 +382,11 @@ namespace Dragon
                     addNewValue("PING", yoffset, EKGusrCtrl.EKGParam.NORMAL);
                     addNewValue("PING", yoffset, EKGusrCtrl.EKGParam.NORMAL);
                 }));
-            }            
+            }
+            finally
+            {
+                Monitor.Exit(tickLock);
+            }
         }
 
         private void InitErrLogMsg()
