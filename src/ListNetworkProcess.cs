@@ -80,9 +80,9 @@ namespace Dragon
         }
 
         /// <summary>
-        /// Replaces the saved list for the given mode with the current user-set priorities of the
-        /// listed items. Modes without a list, such as SILENT, ADVANCED and the category types,
-        /// return without changes.
+        /// Replaces the saved entries of the listed items for the given mode with their current
+        /// user-set priorities. Modes without a list, such as SILENT, ADVANCED and the category
+        /// types, return without changes.
         /// </summary>
         public void SaveGroupProcessInfo(Dragon.ModeType _modeType)
         {
@@ -125,12 +125,13 @@ namespace Dragon
                 return;
             }
             
-            // The list is rebuilt from scratch on every save. Any saved entry for a program that
-            // is no longer listed is dropped, so after a later removal only the programs still
-            // present keep their saved priorities.
+            // Saved entries of the listed programs are replaced by their current choices. Entries
+            // of programs not listed now are kept, so a program that is not running keeps its
+            // saved priority. Names are matched case-sensitively, as ChangePriorityByUsrSelMode
+            // matches them.
             if(ProcessInfoList.Count != 0)
             {
-                ProcessInfoList.Clear();
+                ProcessInfoList.RemoveAll(info => ProcessList.Any(item => String.Compare(item.GetProcessName(), info.ProcessName, false) == 0));
             }
             foreach (Dragon.ProcessItem processItem in ProcessList)
             {
@@ -1372,11 +1373,24 @@ namespace Dragon
                 return;
             }
             // If the process exits between these calls, GetProcessById throws ArgumentException,
-            // which leaves this method.
-            process = Process.GetProcessById((int)PID);
-            // Process.ProcessName has no extension. Adding .exe makes it comparable with
-            // FriendlyName, which for the default domain is the executable's file name.
-            string _process = process.ProcessName.ToString() + ".exe";
+            // or ProcessName InvalidOperationException, and CurrentProcess and the mode stay as
+            // they were.
+            string _process;
+            try
+            {
+                process = Process.GetProcessById((int)PID);
+                // Process.ProcessName has no extension. Adding .exe makes it comparable with
+                // FriendlyName, which for the default domain is the executable's file name.
+                _process = process.ProcessName.ToString() + ".exe";
+            }
+            catch (ArgumentException)
+            {
+                return;
+            }
+            catch (InvalidOperationException)
+            {
+                return;
+            }
             // Focusing this tool records it as current but sets neither currentMode nor
             // isModeChange, so switching to the tool does not re-rank other programs. Switching
             // back to the earlier program then counts as a change, because CurrentProcess now
