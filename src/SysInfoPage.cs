@@ -260,13 +260,17 @@ namespace Dragon
 
             UIEnAdapterInfo(nAdapterCount);
 
-            for (int i = 0; i < nAdapterCount; i++)
+            // Adapters past the MAXADAPTER slots of the table are not looked up.
+            for (int i = 0; i < nAdapterCount && i < MAXADAPTER; i++)
             {    
                 // The loop goes through the mapped indexes, not i itself. i only picks which panel
-                // gets the result.
-                API_GetSpeciAdapInfo(AdapterBindingTable[i], ref nStructAdapterType, strIPAddr, strMACAddr, ref i64LinkSpeed, strLinkState, strDescription);
-                // The link speed is shown as the raw integer, with no unit added.
-                SetUIAdapterInfoDetail(i, (ADAPTERTYPE)nStructAdapterType, strIPAddr.ToString(), strMACAddr.ToString(), i64LinkSpeed.ToString(), strLinkState.ToString(), strDescription.ToString());
+                // gets the result. A failed lookup leaves that panel unfilled rather than showing
+                // what the buffers still hold from the previous adapter.
+                if (API_GetSpeciAdapInfo(AdapterBindingTable[i], ref nStructAdapterType, strIPAddr, strMACAddr, ref i64LinkSpeed, strLinkState, strDescription))
+                {
+                    // The link speed is shown as the raw integer, with no unit added.
+                    SetUIAdapterInfoDetail(i, (ADAPTERTYPE)nStructAdapterType, strIPAddr.ToString(), strMACAddr.ToString(), i64LinkSpeed.ToString(), strLinkState.ToString(), strDescription.ToString());
+                }
              }
 
           

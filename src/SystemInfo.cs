@@ -368,9 +368,9 @@ namespace Dragon
         {
             int nAdp = UNDEFINED;
 
-            // Only the first _nAdapterCount slots are searched. If several slots hold the same
-            // adapter, the last one wins.
-            for (int i = 0; i < _nAdapterCount; ++i)
+            // Only the first _nAdapterCount slots, and at most MAXADAPTER, are searched. If
+            // several slots hold the same adapter, the last one wins.
+            for (int i = 0; i < _nAdapterCount && i < MAXADAPTER; ++i)
             {
                 if (AdapterBindingTable[i] == nAdapter)
                     nAdp = i;
@@ -455,7 +455,9 @@ namespace Dragon
 
         public void DragonClose()
         {
-            // The user lists are saved before the native runtime is uninitialized.
+            // The polling timer is stopped first, so it no longer calls the native library once
+            // it is uninitialized. The user lists are saved before that.
+            SystemInfoTimer.Stop();
             listAllProcess.Save2UsrDefDataBase();
             listAllProcess.Save2UsrGameFile();
             SystemInfo.UnInitRuntimeEnvironment();
