@@ -172,9 +172,9 @@ namespace Dragon
             return bFound;
         }
         /// <summary>
-        /// nIdx must be in the range 0 to client count minus 1. HostNames needs at least two
-        /// entries, with index 1 taken as the IP address. Without a manager the ref arguments keep
-        /// their values.
+        /// nIdx must be in the range 0 to client count minus 1. Index 1 of HostNames is taken as
+        /// the IP address, which is empty when the client reports only one entry. Without a
+        /// manager the ref arguments keep their values.
         /// </summary>
         public void GetLinkedDeviceInfo(int nIdx, ref string displayName, ref string ipAddr, ref string macAddr)
         {
@@ -184,7 +184,7 @@ namespace Dragon
             }
             IReadOnlyList<NetworkOperatorTetheringClient> clients = tetheringManager.GetTetheringClients();
             displayName = clients[nIdx].HostNames[DISPLAYNAME].DisplayName;
-            ipAddr = clients[nIdx].HostNames[IPADDR].DisplayName;
+            ipAddr = (clients[nIdx].HostNames.Count > IPADDR) ? clients[nIdx].HostNames[IPADDR].DisplayName : "";
             macAddr = clients[nIdx].MacAddress;
         }
     }

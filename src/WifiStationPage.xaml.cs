@@ -121,8 +121,15 @@ namespace Dragon
                 UIwifiSSID.IsEnabled = false;
                 UIwifiKey.IsEnabled = false;
                 // The adapter is passed by the profile name shown in the combo box, not by its
-                // GUID.
-                await wifiMobileHotspotCtrl.StartMobileHotSpot(UIwifiSSID.Text, UIwifiKey.Text,cbBoxAdapter.Text);
+                // GUID. A start that fails, is denied or finds no profile leaves the hotspot off
+                // and the inputs open again.
+                if (await wifiMobileHotspotCtrl.StartMobileHotSpot(UIwifiSSID.Text, UIwifiKey.Text,cbBoxAdapter.Text) != WifiMobileHotspot.WifiMobileHotspotStatus.ENABLE)
+                {
+                    isEnable = false;
+                    UIwifiSSID.IsEnabled = true;
+                    UIwifiKey.IsEnabled = true;
+                    return;
+                }
                 cbBoxAdapter.IsEnabled = false;
                 bnRefreshAdapters.IsEnabled = false;
                 BindingOperations.SetBinding(txtStatusWFStation, TextBlock.TextProperty, bindingEnableString);
