@@ -50,11 +50,15 @@ namespace Dragon
                 // The text is set before the length check, so a null name throws
                 // NullReferenceException at Length after the TextBlock has been cleared.
                 txtAdpName.Text = _adapterName;
-                // Names over 40 characters drop to font size 10. Setting a shorter name later does
-                // not restore the size.
+                // Names over 40 characters drop to font size 10. A shorter name set later gets the
+                // inherited size back.
                 if (_adapterName.Length > 40)
                 {
                     txtAdpName.FontSize = 10;
+                }
+                else
+                {
+                    txtAdpName.ClearValue(TextBlock.FontSizeProperty);
                 }
             }
         }
