@@ -152,7 +152,7 @@ namespace Dragon
             maxValue = this.maxValue;
 
             timerRefreshEKG.AutoReset = true;
-            timerRefreshEKG.Elapsed += new ElapsedEventHandler(timerBwUsage_Elapsed);            
+            timerRefreshEKG.Elapsed += new ElapsedEventHandler(timerRefreshEKG_Elapsed);            
         }
 
         public void StartEKGRefresh()
@@ -192,7 +192,7 @@ namespace Dragon
             UIPingValue.Text = "";
         }
 
-        private void timerBwUsage_Elapsed(Object source, EventArgs e)
+        private void timerRefreshEKG_Elapsed(Object source, EventArgs e)
         {
             // A tick that comes while the previous one still runs is skipped, so the counters and
             // logs are changed by one tick at a time.
@@ -211,22 +211,22 @@ namespace Dragon
                 // The name is resolved on every tick. The first IPv4 address is used, or else the
                 // first IPv6 one; if there is neither, First throws and the tick counts as lost.
                 IPAddress[] tempIPs = Dns.GetHostAddresses(_PingServer);
-                IPAddress DexIP = null;
+                IPAddress destIP = null;
                 bool isIpv4 = false;
                 foreach (IPAddress ip in tempIPs)
                 {                    
                     if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
                     {
-                        DexIP = ip;
+                        destIP = ip;
                         isIpv4 = true;
                         break;
                     }
                 }
                 if (!isIpv4)
-                    DexIP = tempIPs.First(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6);
+                    destIP = tempIPs.First(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6);
 
                 // -1 means no reply and takes the loss branch below.
-                int reply = Send(_PingSourceAdapterIdx, DexIP, isIpv4);                
+                int reply = Send(_PingSourceAdapterIdx, destIP, isIpv4);                
 
                 if (reply != -1)
                 {
@@ -257,13 +257,13 @@ namespace Dragon
                     // lost packet.
                     lock (logLock)
                     {
-                        if (Convert.ToDouble(reply) >= maxValue)
+                        if (reply >= maxValue)
                             ErrLogMsg_Disconnect.Add(currentTime + "round trip time is " + RoundtripTime.ToString());
                         else
                             ErrLogMsg_Connect.Add(currentTime + "round trip time is " + RoundtripTime.ToString());
                     }
 
-                    nPingTotalValue += Convert.ToInt32(reply);
+                    nPingTotalValue += reply;
                     // The average is refreshed only on every tenth request, and only when that
                     // request got a reply.
                     if (nPingCount % 10 == 0)
@@ -302,7 +302,7 @@ namespace Dragon
                     nTotalPingLost++;
 
                     // Loss rate as a whole percent, e.g. 3 lost of 20 gives 0.15, shown as 15.
-                    float lostRatio = (float)nTotalPingLost / (float)nPingCount;
+                    float lostRatio = (float)nTotalPingLost / nPingCount;
                     uint nPingLostRatio = Convert.ToUInt32(lostRatio * 100);
 
                     lock (logLock)
@@ -335,7 +335,7 @@ namespace Dragon
                 nPingLost++;
                 nTotalPingLost++;
 
-                float lostRatio = (float)nTotalPingLost / (float)nPingCount;
+                float lostRatio = (float)nTotalPingLost / nPingCount;
                 uint nPingLostRatio = Convert.ToUInt32(lostRatio * 100);
 
                 lock (logLock)
@@ -362,7 +362,7 @@ namespace Dragon
                 nPingLost++;
                 nTotalPingLost++;
 
-                float lostRatio = (float)nTotalPingLost / (float)nPingCount;
+                float lostRatio = (float)nTotalPingLost / nPingCount;
                 uint nPingLostRatio = Convert.ToUInt32(lostRatio * 100);
 
                 lock (logLock)
@@ -465,10 +465,6 @@ namespace Dragon
         //EKG Sport
         public bool addNewLine(string name, double thickness, Brush brush, int ShowLineLength = 20)
         {
-            var cheight = EKGCanvas.ActualHeight;
-            var bheight = CenterBorder.BorderThickness.Bottom;
-            var tNheight = CenterBorder.BorderThickness.Top;
-                        
             ChartLine tempLine = new ChartLine();
 
             tempLine.LineColor = brush;
@@ -496,8 +492,6 @@ namespace Dragon
             {
                 return false;
             }
-
-            var yscale = cheight / (_maxValue - _minValue);
 
             // One tenth of the range, truncated to an int; the default range 0 to 30 gives 3.
             int yscaleC = (int)(_maxValue - _minValue) / 10;
@@ -726,7 +720,6 @@ namespace Dragon
                 throw new ArgumentException();
             }
 
-            UInt32 destIP = BitConverter.ToUInt32(destAddress.GetAddressBytes(), 0);            
             StringBuilder builder = new StringBuilder(destAddress.ToString());
             return SendIcmpPacket(srcAdapterIdx, builder, isIpv4);           
         }
