@@ -24,7 +24,7 @@ namespace Dragon
         private const int MAXADAPTER = 4;
         /// <summary>
         /// 0xFF marks an unbound slot in AdapterBindingTable and is the "not found" result of
-        /// ReverseDLLAdapter2UI. GetCFSupported also uses it as an 8-bit mask.
+        /// ReverseDLLAdapter2UI.
         /// </summary>
         private const int UNDEFINED = 0xFF;
 
@@ -207,7 +207,7 @@ namespace Dragon
         #region Local Functions
 
         //get CPU's name
-        private static string QueryProcessorID()
+        private static string QueryProcessorName()
         {
             ManagementClass mc = new ManagementClass("Win32_Processor");
             ManagementObjectCollection moc = mc.GetInstances();
@@ -257,8 +257,7 @@ namespace Dragon
         private static int QueryVGACount()
         {
             ManagementClass mcvga = new ManagementClass("Win32_VideoController");
-            int nVGACount = mcvga.GetInstances().Count;
-            return nVGACount;
+            return mcvga.GetInstances().Count;
         }
 
         private static void QueryVGAInfo(string[] strVGAInfoArray)
@@ -291,7 +290,7 @@ namespace Dragon
         private void GetSysInfo()
         {
             strOSINFO = QueryOSInfo();
-            strCPUINFO = QueryProcessorID();
+            strCPUINFO = QueryProcessorName();
             strMEMINFO = QueryMemoryInfo();
             nVGACount = QueryVGACount();
             QueryVGAInfo(strVGAINFOArray);
@@ -307,8 +306,8 @@ namespace Dragon
                 // or a non-number sets both to 0.
                 using (StreamReader sr = new StreamReader("lSpeed.DAT"))
                 {
-                    string strTRACEMAX = "";
-                    string strTRACEMIN = "";
+                    string strMAXDN = "";
+                    string strMAXUP = "";
                     string line = sr.ReadToEnd();
                     string[] tokens = line.Split(';');
                     int index = 0;
@@ -316,24 +315,21 @@ namespace Dragon
                     {
                         if (index == 0)
                         {
-                            strTRACEMAX = token;
+                            strMAXDN = token;
                         }
                         else
                         {
-                            strTRACEMIN = token;
+                            strMAXUP = token;
                             break;
                         }
                         index++;
                     }
-                    nMAXDN = Convert.ToInt32(strTRACEMAX);
-                    nMAXUP = Convert.ToInt32(strTRACEMIN);
+                    nMAXDN = Convert.ToInt32(strMAXDN);
+                    nMAXUP = Convert.ToInt32(strMAXUP);
                 }
             }
-            catch (Exception Er)
+            catch (Exception)
             {
-                String errormessage;
-                errormessage = "The file could not be read:";
-                errormessage += Er.Message;
                 nMAXDN = 0;
                 nMAXUP = 0;
             }
@@ -387,10 +383,10 @@ namespace Dragon
 
             // If bit 0x10000000 is set, the result is 0. Otherwise only the low 8 bits are kept:
             // 0x10000003 gives 0, and 0x00000203 gives 0x03.
-            if (Convert.ToBoolean(CFflag & 0x10000000))
+            if (Convert.ToBoolean(CFflag & CFSTATUS.CF_MASK_SUPPORTED))
                 CFflag = 0;     // single card. always supported. show full screen
             else
-                CFflag &= UNDEFINED; // has CF.
+                CFflag &= CFSTATUS.CF_MASK_ERRMSG; // has CF.
 
             return CFflag;
         }
