@@ -430,7 +430,7 @@ namespace Dragon
 
                 sourcePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\info.dat";
 
-                targetPath = Directory.GetCurrentDirectory().ToString() + @"\info.dat";
+                targetPath = Directory.GetCurrentDirectory() + @"\info.dat";
 
                 try
                 {
@@ -459,7 +459,7 @@ namespace Dragon
 
                 sourcePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\WRecData.dat";
 
-                targetPath = Directory.GetCurrentDirectory().ToString() + @"\WRecData.dat";
+                targetPath = Directory.GetCurrentDirectory() + @"\WRecData.dat";
 
                 try
                 {
@@ -478,7 +478,7 @@ namespace Dragon
 
                 sourcePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Dragon.dat";
 
-                targetPath = Directory.GetCurrentDirectory().ToString() + @"\Dragon.dat";
+                targetPath = Directory.GetCurrentDirectory() + @"\Dragon.dat";
 
                 try
                 {
@@ -497,7 +497,7 @@ namespace Dragon
 
                 sourcePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Internet.dat";
 
-                targetPath = Directory.GetCurrentDirectory().ToString() + @"\Internet.dat";
+                targetPath = Directory.GetCurrentDirectory() + @"\Internet.dat";
 
                 try
                 {
@@ -516,7 +516,7 @@ namespace Dragon
 
                 sourcePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Entertainment.dat";
 
-                targetPath = Directory.GetCurrentDirectory().ToString() + @"\Entertainment.dat";
+                targetPath = Directory.GetCurrentDirectory() + @"\Entertainment.dat";
 
                 try
                 {
@@ -535,7 +535,7 @@ namespace Dragon
 
                 sourcePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Commercial.dat";
 
-                targetPath = Directory.GetCurrentDirectory().ToString() + @"\Commercial.dat";
+                targetPath = Directory.GetCurrentDirectory() + @"\Commercial.dat";
 
                 try
                 {
@@ -554,7 +554,7 @@ namespace Dragon
 
                 sourcePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\except.dat";
 
-                targetPath = Directory.GetCurrentDirectory().ToString() + @"\except.dat";
+                targetPath = Directory.GetCurrentDirectory() + @"\except.dat";
 
                 try
                 {
@@ -573,7 +573,7 @@ namespace Dragon
 
                 sourcePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\BtPerf.dat";
 
-                targetPath = Directory.GetCurrentDirectory().ToString() + @"\BtPerf.dat";
+                targetPath = Directory.GetCurrentDirectory() + @"\BtPerf.dat";
 
                 try
                 {
@@ -600,13 +600,13 @@ namespace Dragon
             // this method returns true in every case.
             switch (hres)
             {
-                case 0xE0000001:
+                case RtHRESULT.RT_DRIVER_ERR:
                 {
                     MessageBox.Show(Dragon.Properties.Resources.strDriverErr);
                     break;
                 }
 
-                case 0xE0000002:
+                case RtHRESULT.RT_ADAPTER_ERR:
                 {
                     MessageBox.Show(Dragon.Properties.Resources.strAdapterErr);
                     break;
