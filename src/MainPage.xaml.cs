@@ -120,7 +120,7 @@ namespace Dragon {
         {
             // StartUIRefresh is called once, from the constructor. A second call would add the
             // Tick handler again and each tick would run twice.
-            TimerRefreshLVList.Interval = TimeSpan.FromMilliseconds ( (double)3000 );
+            TimerRefreshLVList.Interval = TimeSpan.FromMilliseconds ( 3000 );
             TimerRefreshLVList.Tick += TimerRefreshLVListTick;
             TimerRefreshLVList.Start ( );
         }
