@@ -683,8 +683,8 @@ namespace Dragon
         {
             ulong pqRuleTable = API_GetRuleTableMemAddr();
             // The same two buffers are reused for every rule.
-            StringBuilder ProcessName = new StringBuilder(260);
-            StringBuilder ProcessPath = new StringBuilder(260);
+            StringBuilder ProcessName = new StringBuilder(Constants.MAX_PATH);
+            StringBuilder ProcessPath = new StringBuilder(Constants.MAX_PATH);
             // Walks rows 0 to 31 of the rule table. Each row is a chain followed from
             // API_GetFirstRule until API_GetNextRule returns 0.
             for (uint row = 0; row < 32; row++)
@@ -1381,7 +1381,7 @@ namespace Dragon
                 process = Process.GetProcessById((int)PID);
                 // Process.ProcessName has no extension. Adding .exe makes it comparable with
                 // FriendlyName, which for the default domain is the executable's file name.
-                _process = process.ProcessName.ToString() + ".exe";
+                _process = process.ProcessName + ".exe";
             }
             catch (ArgumentException)
             {
@@ -1406,8 +1406,8 @@ namespace Dragon
             if(string.Compare(_process, "ApplicationFrameHost.exe") == 0)
             {
                 // MainModule throws Win32Exception if the process's module list cannot be read.
-                string _processPath = process.MainModule.FileName.ToString();
-                if(process.MainWindowTitle.ToString().Contains("Microsoft Edge"))
+                string _processPath = process.MainModule.FileName;
+                if(process.MainWindowTitle.Contains("Microsoft Edge"))
                 {
                     _process = "MicrosoftEdgeCP.exe";
                 }

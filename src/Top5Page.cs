@@ -42,8 +42,8 @@ namespace Dragon
         {
             List<KeyValuePair<string, ulong>> ruleTraffic = new List<KeyValuePair<string, ulong>>();
             ulong pqRuleTable = ListNetworkProcess.API_GetRuleTableMemAddr();
-            StringBuilder ProcessName = new StringBuilder(260);
-            StringBuilder ProcessPath = new StringBuilder(260);
+            StringBuilder ProcessName = new StringBuilder(Constants.MAX_PATH);
+            StringBuilder ProcessPath = new StringBuilder(Constants.MAX_PATH);
             for (uint row = 0; row < 32; row++)
             {
                 for (ulong psrRule = ListNetworkProcess.API_GetFirstRule(ListNetworkProcess.API_GetTableRow(pqRuleTable, row));
