@@ -293,10 +293,9 @@ namespace Dragon
             }
             // The combo box is refilled from scratch, so an earlier selection is lost.
             this.cbBoxAdapter.Items.Clear();
-            var mRwProfile = NetworkInformation.GetConnectionProfiles();
-            foreach (ConnectionProfile connection in mRwProfile)
+            var profiles = NetworkInformation.GetConnectionProfiles();
+            foreach (ConnectionProfile connection in profiles)
             {
-                var name = connection.GetNetworkNames();
                 // IANA interface type 6 is Ethernet. Only profiles with internet access are
                 // offered.
                 if (connection.NetworkAdapter.IanaInterfaceType == 6 && connection.GetNetworkConnectivityLevel() == NetworkConnectivityLevel.InternetAccess)

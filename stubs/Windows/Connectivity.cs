@@ -61,11 +61,6 @@ namespace Windows.Networking.Connectivity
 
         public NetworkAdapter NetworkAdapter { get; private set; }
 
-        public IReadOnlyList<string> GetNetworkNames()
-        {
-            return new List<string> { networkInterface.Name };
-        }
-
         public NetworkConnectivityLevel GetNetworkConnectivityLevel()
         {
             if (networkInterface.OperationalStatus != OperationalStatus.Up)
