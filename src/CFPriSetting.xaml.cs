@@ -190,11 +190,11 @@ namespace Dragon
             }
         }
         /// <summary>
-        /// nAdpIndex picks the adapter to query, and nQuantity is the slot whose image and line get
+        /// nAdpIndex picks the adapter to query, and nSelection is the slot whose image and line get
         /// recoloured. Only adapter type 1 changes anything. Other types, or a failed query, leave
         /// the image and line unchanged.
         /// </summary>
-        private void ChangeWifiImage(int nAdpIndex, int nQuantity)
+        private void ChangeWifiImage(int nAdpIndex, int nSelection)
         {
             int nAdapterType = 0;
             if (API_GetSpeciAdapType(nAdpIndex, ref nAdapterType))
@@ -203,7 +203,7 @@ namespace Dragon
                 {
                     BrushConverter BrushConvert = new BrushConverter();
 
-                    switch ((RtUICtrlLib.RtRadioButton.RBSelection)nQuantity)
+                    switch ((RtUICtrlLib.RtRadioButton.RBSelection)nSelection)
                     {
                         case RtUICtrlLib.RtRadioButton.RBSelection.ONE:
                             {
