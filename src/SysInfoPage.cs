@@ -284,14 +284,14 @@ namespace Dragon
         private void GetBandwidth()
         {
             int nCount = 0;
-            double nBandwidth = Convert.ToDouble(systemInfo.GetDNBandwidth());
+            double nBandwidth = systemInfo.GetDNBandwidth();
             // The value is multiplied by 8 and then divided by 1024 until it is no more than 1024.
             // Example: 1,500,000 gives 12,000,000, then 11,718.75, then 11.44, shown as "11.44
             // Mbps". A value of exactly 1024 stays in bps because the test is strict.
-            nBandwidth *= 8;        // Transfer into bit
-            while (nBandwidth > 1024)
+            nBandwidth *= InfoPage.BYTE2BIT;        // Transfer into bit
+            while (nBandwidth > InfoPage.KILOBYTE)
             {
-                nBandwidth /= 1024;
+                nBandwidth /= InfoPage.KILOBYTE;
                 nCount += 1;
             }
 
@@ -314,12 +314,12 @@ namespace Dragon
             }
 
             nCount = 0;
-            nBandwidth = Convert.ToDouble(systemInfo.GetUPBandwidth());
-            nBandwidth *= 8;        // Transfer into bit
+            nBandwidth = systemInfo.GetUPBandwidth();
+            nBandwidth *= InfoPage.BYTE2BIT;        // Transfer into bit
 
-            while (nBandwidth > 1024)
+            while (nBandwidth > InfoPage.KILOBYTE)
             {
-                nBandwidth /= 1024;
+                nBandwidth /= InfoPage.KILOBYTE;
                 nCount += 1;
             }
 
@@ -367,7 +367,7 @@ namespace Dragon
                 // MB". 8,589,934,592 bytes gives "8.00 GB".
                 while (mem > 1000)
                 {
-                    mem /= 1024;
+                    mem /= InfoPage.KILOBYTE;
                     nCount += 1;
                 }
                 // If four or more divisions are needed, no case matches and txtMemory keeps its
