@@ -641,7 +641,7 @@ namespace Dragon
             }));
         }
 
-        private double _maxValue = 30;
+        private double _maxValue = Constants.unPingThreshold;
         public double maxValue
         {
             get
