@@ -180,7 +180,6 @@ namespace Dragon
                         // priority.
                         string[] words = line.Split(',');
                         int i = 0;
-                        int _modeType = 0, _priority = 0;
 
                         foreach (string word in words)
                         {
@@ -189,8 +188,7 @@ namespace Dragon
                                 // A non-numeric mode or priority, or an empty line, throws
                                 // FormatException and ends the read. Entries added from earlier
                                 // lines stay in the lists.
-                                _modeType = Convert.ToInt32(word);
-                                processInfo.modeType = (Dragon.ModeType)_modeType;
+                                processInfo.modeType = (Dragon.ModeType)Convert.ToInt32(word);
                             }
                             else if (i == 1)
                             {
@@ -198,8 +196,7 @@ namespace Dragon
                             }
                             else if (i == 2)
                             {
-                                _priority = Convert.ToInt32(word);
-                                processInfo.priority = (Dragon.Priority)_priority;
+                                processInfo.priority = (Dragon.Priority)Convert.ToInt32(word);
                             }
                             i++;
                         }
