@@ -24,9 +24,9 @@ namespace Dragon
             systemInfo = _systemInfo;
 
             bindingEnableString.Path = new PropertyPath("strEnable");
-            bindingEnableString.Source = (ObjectDataProvider)Application.Current.FindResource("Resources");
+            bindingEnableString.Source = Application.Current.FindResource("Resources");
             bindingDisableString.Path = new PropertyPath("strDisable");
-            bindingDisableString.Source = (ObjectDataProvider)Application.Current.FindResource("Resources");
+            bindingDisableString.Source = Application.Current.FindResource("Resources");
 
             txtPingServer.Text = Constants.PingServer;
             txtThreshold.Text = Constants.unPingThreshold.ToString();

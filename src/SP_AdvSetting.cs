@@ -38,10 +38,10 @@ namespace Dragon
             bindingEnableString.Path = new PropertyPath("strEnable");
             // FindResource throws if no "Resources" key can be found from the application, so this
             // page cannot be built without that resource.
-            bindingEnableString.Source = (ObjectDataProvider)Application.Current.FindResource("Resources");
+            bindingEnableString.Source = Application.Current.FindResource("Resources");
 
             bindingDisableString.Path = new PropertyPath("strDisable");
-            bindingDisableString.Source = (ObjectDataProvider)Application.Current.FindResource("Resources");
+            bindingDisableString.Source = Application.Current.FindResource("Resources");
 
             if (BasicSetting.IsIconDisplay)
             {

@@ -34,9 +34,9 @@ namespace Dragon
             // The status text is bound to the Resources provider rather than set directly, so it
             // shows the provider's strEnable and strDisable strings.
             this.bindingEnableString.Path = new PropertyPath("strEnable");
-            this.bindingEnableString.Source = (ObjectDataProvider)System.Windows.Application.Current.FindResource("Resources");
+            this.bindingEnableString.Source = System.Windows.Application.Current.FindResource("Resources");
             this.bindingDisableString.Path = new PropertyPath("strDisable");
-            this.bindingDisableString.Source = (ObjectDataProvider)System.Windows.Application.Current.FindResource("Resources");
+            this.bindingDisableString.Source = System.Windows.Application.Current.FindResource("Resources");
 
             systemInfo = _systemInfo;
 
