@@ -43,7 +43,7 @@ namespace Dragon
         {
             if (systemInfo.IsEnableAdvAlarm)
             {
-                ekgCtrl.StopEGKRefresh();
+                ekgCtrl.StopEKGRefresh();
                 BindingOperations.SetBinding(txtStatusAdvAlarm, TextBlock.TextProperty, bindingDisableString);
                 imgAdvAlarmSwitch.Source = new BitmapImage(new Uri("image/SP_CF_switch_off.png", UriKind.Relative));
             }

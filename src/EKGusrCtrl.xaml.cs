@@ -92,7 +92,7 @@ namespace Dragon
         /// </summary>
         private object tickLock = new object();
         /// <summary>
-        /// Held while a tick adds to the log lists and while StopEGKRefresh writes them.
+        /// Held while a tick adds to the log lists and while StopEKGRefresh writes them.
         /// </summary>
         private object logLock = new object();
 
@@ -164,7 +164,7 @@ namespace Dragon
             IconFlashingAnimation.Duration = new Duration(TimeSpan.FromSeconds(1));
             IconFlashingAnimation.AutoReverse = true;
             IconFlashingAnimation.RepeatBehavior = RepeatBehavior.Forever;
-            // Opacity goes 1 to 0 and back in a 2 second cycle until StopEGKRefresh clears it with
+            // Opacity goes 1 to 0 and back in a 2 second cycle until StopEKGRefresh clears it with
             // null.
             IC_Heart.BeginAnimation(Button.OpacityProperty, IconFlashingAnimation);
 
@@ -174,7 +174,7 @@ namespace Dragon
             timerRefreshEKG.Start();      
         }
 
-        public void StopEGKRefresh()
+        public void StopEKGRefresh()
         {
             timerRefreshEKG.Stop();
             IC_Heart.BeginAnimation(Button.OpacityProperty, null);

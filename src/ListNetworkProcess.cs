@@ -487,7 +487,7 @@ namespace Dragon
             BasicSetting.SortingType = Dragon.Sorting.Block;
         }
 
-        public void SortByPrioirty()
+        public void SortByPriority()
         {
           ProcessList = new ObservableCollection<ProcessItem>(from i in ProcessList
                                                                 orderby i.GetSortPriority()
@@ -666,7 +666,7 @@ namespace Dragon
                     SortByName();
                     break;
                 case Dragon.Sorting.Priority:
-                    SortByPrioirty();
+                    SortByPriority();
                     break;
                 case Dragon.Sorting.Block:
                     SortByBlock();

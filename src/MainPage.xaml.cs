@@ -174,7 +174,7 @@ namespace Dragon {
                 systemInfo.UsrSelModeType = ModeType.USR_SEL_AUTO;
 
                 listNetworkProcess.UserSelectModeChanged ( );
-                listNetworkProcess.SortByPrioirty ( );
+                listNetworkProcess.SortByPriority ( );
                 lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
 
                 // Only ROWSTORM turns CrossFire on and only BT turns BtPerf on; every other fixed
@@ -194,7 +194,7 @@ namespace Dragon {
                 systemInfo.UsrSelModeType = ModeType.USR_SEL_GAME;
 
                 listNetworkProcess.UserSelectModeChanged ( );
-                listNetworkProcess.SortByPrioirty ( );
+                listNetworkProcess.SortByPriority ( );
                 lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
 
                 systemInfo.IsEnableCrossFire = false;
@@ -212,7 +212,7 @@ namespace Dragon {
                 systemInfo.UsrSelModeType = ModeType.USR_SEL_STREAM;
 
                 listNetworkProcess.UserSelectModeChanged ( );
-                listNetworkProcess.SortByPrioirty ( );
+                listNetworkProcess.SortByPriority ( );
                 lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
 
                 systemInfo.IsEnableCrossFire = false;
@@ -230,7 +230,7 @@ namespace Dragon {
                 systemInfo.UsrSelModeType = ModeType.USR_SEL_BROWSER;
 
                 listNetworkProcess.UserSelectModeChanged ( );
-                listNetworkProcess.SortByPrioirty ( );
+                listNetworkProcess.SortByPriority ( );
                 lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
 
                 systemInfo.IsEnableCrossFire = false;
@@ -248,7 +248,7 @@ namespace Dragon {
                 systemInfo.UsrSelModeType = ModeType.USR_SEL_COMMERCIAL;
 
                 listNetworkProcess.UserSelectModeChanged ( );
-                listNetworkProcess.SortByPrioirty ( );
+                listNetworkProcess.SortByPriority ( );
                 lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
 
                 systemInfo.IsEnableCrossFire = false;
@@ -276,7 +276,7 @@ namespace Dragon {
                 // Unlike the other modes, this one leaves IsEnableCrossFire and IsEnableBtPerf as
                 // they were.
                 listNetworkProcess.UserSelectModeChanged ( );
-                listNetworkProcess.SortByPrioirty ( );
+                listNetworkProcess.SortByPriority ( );
                 lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
             }
         }
@@ -296,7 +296,7 @@ namespace Dragon {
                 systemInfo.UsrSelModeType = ModeType.USR_SEL_ROWSTORM;
 
                 listNetworkProcess.UserSelectModeChanged ( );
-                listNetworkProcess.SortByPrioirty ( );                
+                listNetworkProcess.SortByPriority ( );                
                 lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
 
                 systemInfo.IsEnableCrossFire = true;
@@ -314,7 +314,7 @@ namespace Dragon {
                 systemInfo.UsrSelModeType = ModeType.USR_SEL_BT;
 
                 listNetworkProcess.UserSelectModeChanged();
-                listNetworkProcess.SortByPrioirty();
+                listNetworkProcess.SortByPriority();
                 lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
 
                 systemInfo.IsEnableCrossFire = false;
@@ -336,7 +336,7 @@ namespace Dragon {
 
         private void bnSortPriority_Click ( object sender , RoutedEventArgs e )
         {
-            listNetworkProcess.SortByPrioirty ( );
+            listNetworkProcess.SortByPriority ( );
             lvListNetworkProcess.ItemsSource = listNetworkProcess.UIListProcessList;
         }
         private void bnSortBlock_Click ( object sender , RoutedEventArgs e )

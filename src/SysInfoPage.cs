@@ -37,7 +37,7 @@ namespace Dragon
         private int nVGACount = 0;
 
         /// <summary>
-        /// Counts Elapsed ticks until the bandwidth refresh in timerSpeedTetst_Elapsed.
+        /// Counts Elapsed ticks until the bandwidth refresh in timerSpeedTest_Elapsed.
         /// </summary>
         private int nSpeedTestTimerCount = 0;
 
@@ -93,7 +93,7 @@ namespace Dragon
             UIGetAdapterInfo();
             GetBandwidth();
 
-            timerSpeedTest.Elapsed += timerSpeedTetst_Elapsed;
+            timerSpeedTest.Elapsed += timerSpeedTest_Elapsed;
         }
 
         //
@@ -405,7 +405,7 @@ namespace Dragon
         //@Date: 2019/01/03
         //@Parameters:
         //@Return：none
-        private void timerSpeedTetst_Elapsed(object sender, ElapsedEventArgs e)
+        private void timerSpeedTest_Elapsed(object sender, ElapsedEventArgs e)
         {
             // System.Timers.Timer raises Elapsed on a thread-pool thread, so the label update goes
             // through the Dispatcher. The refresh happens on the 62nd tick, because the count must
